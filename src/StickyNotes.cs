@@ -7,12 +7,12 @@ namespace StickyNotes {
     class StickyNotes {
         public string user_appdata = Environment.GetFolderPath(Environment.SpecialFolder.ApplicationData) + "\\StickyNotes";
         public void openFiles() {
-            try {
-                string[] files = Directory.GetFiles(user_appdata);
-                string[] metaData;
-                string text;
-                string file;
-                foreach (string item in files) {
+            string[] files = Directory.GetFiles(user_appdata);
+            string[] metaData;
+            string text;
+            string file;
+            foreach (string item in files) {
+                try {
                     file = item;
                     text = "";
                     using (StreamReader fp = File.OpenText(file)) {
@@ -25,12 +25,12 @@ namespace StickyNotes {
                         }
                     }
                     new Form1(Path.GetFileName(file), int.Parse(metaData[0]), int.Parse(metaData[1]), int.Parse(metaData[2]), int.Parse(metaData[3]), int.Parse(metaData[4]), int.Parse(metaData[5]), int.Parse(metaData[6]), text).Show();
-                }
-                if(files.Length == 0)
+                } catch { // if file corrupted open empty note
                     createNew((Screen.PrimaryScreen.Bounds.Width / 2) - 175, (Screen.PrimaryScreen.Bounds.Height / 2) - 75, 255, 255, 128);
-            } catch { // if file corrupted open empty note
-                createNew((Screen.PrimaryScreen.Bounds.Width / 2) - 175, (Screen.PrimaryScreen.Bounds.Height / 2) - 75, 255, 255, 128);
+                }
             }
+            if(files.Length == 0)
+                createNew((Screen.PrimaryScreen.Bounds.Width / 2) - 175, (Screen.PrimaryScreen.Bounds.Height / 2) - 75, 255, 255, 128);
         }
         public void saveFiles(Form1 form) {
             // FileMode.Create replaces an existing file of the same name.

@@ -77,12 +77,16 @@ namespace StickyNotes.Tests {
         }
 
         [Test]
-        public void ACorruptFileOpensAnEmptyNote() {
+        public void ACorruptFileOpensAnEmptyNoteAndTheOthersStillOpen() {
             File.WriteAllText(stickyNotes.user_appdata + "\\bad", "250|150|x\ntext");
+            File.WriteAllText(stickyNotes.user_appdata + "\\empty", "");
+            stickyNotes.saveFiles(openNote("kept"));
+            TearDown();
             stickyNotes.openFiles();
-            Form1 note = notes().Single();
-            Assert.AreNotEqual("bad", note.file_name);
-            Assert.AreEqual("", note.richTextBox1.Text);
+            Form1[] opened = notes().OrderBy(note => note.richTextBox1.Text).ToArray();
+            Assert.AreEqual(new[] { "", "", "kept\n" }, opened.Select(note => note.richTextBox1.Text).ToArray());
+            Assert.AreEqual("note", opened[2].file_name);
+            CollectionAssert.DoesNotContain(opened.Select(note => note.file_name).ToArray(), "bad");
         }
 
         [Test]
