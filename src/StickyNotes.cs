@@ -72,9 +72,9 @@ namespace StickyNotes {
             if (!Directory.Exists(user_appdata))
                 Directory.CreateDirectory(user_appdata);
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-            if (key.GetValue("StickyNotes") == null) {
+            if (!Application.ExecutablePath.Equals(key.GetValue("StickyNotes"))) {
                 try {
-                    if (!File.Exists(key.GetValue("StickyNotes").ToString()))
+                    if (!File.Exists(key.GetValue("StickyNotes") as string))
                         key.SetValue("StickyNotes", Application.ExecutablePath.ToString());
                 } catch {
                     key.SetValue("StickyNotes", Application.ExecutablePath.ToString());
