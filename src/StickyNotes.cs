@@ -10,10 +10,8 @@ namespace StickyNotes {
             string[] files = Directory.GetFiles(user_appdata);
             string[] metaData;
             string text;
-            string file;
-            foreach (string item in files) {
+            foreach (string file in files) {
                 try {
-                    file = item;
                     text = "";
                     using (StreamReader fp = File.OpenText(file)) {
                         // The first line must hold seven integers:
