@@ -43,7 +43,7 @@ namespace StickyNotes {
         }
         public void createNew(int x, int y, int red, int green, int blue) {
             // The file name is the tick count since 1970 in 100-nanosecond units.
-            new Form1(((DateTime.UtcNow.Ticks - DateTime.Parse("01/01/1970 00:00:00").Ticks)).ToString(), 250, 150, x, y, red, green, blue, "").Show();
+            new Form1((DateTime.UtcNow.Ticks - DateTime.Parse("01/01/1970 00:00:00").Ticks).ToString(), 250, 150, x, y, red, green, blue, "").Show();
         }
         public void deleteNote(string file) {
             File.Delete(user_appdata + "\\" + file);
@@ -73,9 +73,9 @@ namespace StickyNotes {
             if (!Application.ExecutablePath.Equals(key.GetValue("StickyNotes"))) {
                 try {
                     if (!File.Exists(key.GetValue("StickyNotes") as string))
-                        key.SetValue("StickyNotes", Application.ExecutablePath.ToString());
+                        key.SetValue("StickyNotes", Application.ExecutablePath);
                 } catch {
-                    key.SetValue("StickyNotes", Application.ExecutablePath.ToString());
+                    key.SetValue("StickyNotes", Application.ExecutablePath);
                 }
             }
         }
