@@ -57,10 +57,9 @@ namespace StickyNotes {
             form.label1.BackColor = form.richTextBox1.BackColor;
         }
         public void checkNotesCount() {
-            FormCollection fc = Application.OpenForms;
             // A count of one means only the form being closed remains. The Run entry is then
             // removed so the tool stops starting at login.
-            if (fc.Count <= 1) {
+            if (Application.OpenForms.Count <= 1) {
                 RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
                 key.DeleteValue("StickyNotes", false);
                 Application.Exit();
