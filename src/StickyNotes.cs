@@ -69,14 +69,8 @@ namespace StickyNotes {
             if (!Directory.Exists(user_appdata))
                 Directory.CreateDirectory(user_appdata);
             RegistryKey key = Registry.CurrentUser.OpenSubKey(@"SOFTWARE\Microsoft\Windows\CurrentVersion\Run", true);
-            if (!Application.ExecutablePath.Equals(key.GetValue("StickyNotes"))) {
-                try {
-                    if (!File.Exists(key.GetValue("StickyNotes") as string))
-                        key.SetValue("StickyNotes", Application.ExecutablePath);
-                } catch {
-                    key.SetValue("StickyNotes", Application.ExecutablePath);
-                }
-            }
+            if (!File.Exists(key.GetValue("StickyNotes") as string))
+                key.SetValue("StickyNotes", Application.ExecutablePath);
         }
     }
 }
